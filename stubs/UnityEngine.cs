@@ -273,7 +273,8 @@ namespace UnityEngine
 
 		public static Collider2D[] OverlapBoxAll (Vector2 point, Vector2 size, float angle, int layerMask)
 		{
-			return Engine.Colliders (layerMask).Where (c => Overlap (point - size * 0.5f, point + size * 0.5f, c)).ToArray ();
+			Vector2 min = point - size * 0.5f, max = point + size * 0.5f;
+			return Engine.Colliders (layerMask).Where (c => Overlap (min, max, c)).ToArray ();
 		}
 
 		internal static bool Overlap (Vector2 min, Vector2 max, Collider2D c)
