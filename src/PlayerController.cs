@@ -200,6 +200,9 @@ public class PlayerController : MonoBehaviour
 
 	void Update ()
 	{
+		// Once the hero enters a pipe, its controller is destroyed and the pipe's coroutines move it.
+		if (isTriggerMatCong)
+			return;
 		if (!playerDie){
 			// Vertical speed is reset on the ground so gravity does not build up while standing.
 			if( _controller.isGrounded )
