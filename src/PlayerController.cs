@@ -246,6 +246,7 @@ public class PlayerController : MonoBehaviour
 				}
 			} 
 			else if (isShoot) {
+				normalizedHorizontalSpeed = 0;
 				_animator.Play (EncryptManager.getInstance ().decode ("U0deXVdFbUJaXl1G"));
 			}
 			else {
@@ -549,7 +550,6 @@ public class PlayerController : MonoBehaviour
 
 	public void Btn_PlayerDownUp()
 	{
-		isRight = false;
 	}
 
 	public void Btn_PlayerJumpDown()

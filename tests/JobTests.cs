@@ -1,6 +1,7 @@
 using System.Linq;
 using Prime31;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 // Each test loads the example's scene and drives the hero with the example's input lines.
@@ -241,6 +242,12 @@ public class JobTests
 		Assert.Equal (MainScene.Instance.Ins_Obj_Parent.transform, bullet.transform.parent);
 		Assert.True (bullet.transform.position.x < x - 0.2f);
 		Assert.Equal (-0.68f, bullet.GetComponent<BulletPlayer_Controller> ().normalizedHorizontalSpeed);
+		hero = Level.Build ();
+		GameContex.isShooting = true;
+		GameObject.Find ("btn_PlayerShoot").GetComponent<ButtonController> ().OnPointerDown (new PointerEventData ());
+		Run ("Right 60");
+		Run ("60");
+		Assert.True (hero._velocity.x < 1f);
 	}
 
 	[Fact]
