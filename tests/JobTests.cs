@@ -267,9 +267,11 @@ public class JobTests
 		Assert.True (MainScene.Instance.isStopClick);
 		Assert.Null (hero.GetComponent<CharacterController2D> ());
 		Assert.False (hero.GetComponent<BoxCollider2D> ().enabled);
+		System.IO.TextWriter error = System.Console.Error;
 		System.IO.StringWriter log = new System.IO.StringWriter ();
 		System.Console.SetError (log);
 		Run ("10");
+		System.Console.SetError (error);
 		Assert.DoesNotContain ("MissingReferenceException", log.ToString ());
 		hero = Level.Build ();
 		Put (24.5f, 0.25f);
