@@ -308,7 +308,7 @@ public class PlayerController : MonoBehaviour
 			if (normalizedHorizontalSpeed >= 0) {
 				if (gameObject.transform.localPosition.x >= MainScene.Instance.cameraObj.localPosition.x) {
 					MainScene.Instance.cameraObj.localPosition 
-						= new Vector3 (gameObject.transform.localPosition.x, MainScene.Instance.cameraObj.localPosition.y - 0f, -10f);
+						= new Vector3 (gameObject.transform.localPosition.x, MainScene.Instance.cameraObj.localPosition.y, -10f);
 
 					postLeftCamera_Cache = MainScene.Instance.postLeftCamera.localPosition.x
 						+ MainScene.Instance.cameraObj.localPosition.x + 0.1f;
