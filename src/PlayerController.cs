@@ -422,16 +422,16 @@ public class PlayerController : MonoBehaviour
 
 				// The middle head ray reaches higher (0.316) than the outer two (0.256). All three
 				// end 0.1 above the pivot.
-				float isLongHead;
+				float headRayTop;
 
 				if (i == 0)
-					isLongHead = 0.316f;
+					headRayTop = 0.316f;
 				else 
-					isLongHead = 0.256f;
+					headRayTop = 0.256f;
 				
 				RaycastHit2D hit2d = Physics2D.Linecast (
 					new Vector3 (transform.position.x + 0.1398f * i
-						, transform.position.y + isLongHead), 
+						, transform.position.y + headRayTop), 
 					new Vector3 (transform.position.x + 0.1398f * i
 						, transform.position.y + 0.1f), 
 					MainScene.Instance.mask_HeadTrigger);
